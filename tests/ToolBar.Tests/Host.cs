@@ -1,0 +1,56 @@
+using System.Data;
+using System.Windows.Forms;
+using DataComponent;
+using DevExpress.XtraBars;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ToolBar.Tests
+{
+    /// <summary>
+    /// 宿主：窗体上的 Bar，数据源管理器（DataSet 代替数据服务，每页 10 行），工具条
+    /// </summary>
+    public class Host
+    {
+        public DataSet Server = new DataSet();
+        public DataSourceManagerImpl Dsm;
+        public MelleFen.ToolBar ToolBar = new MelleFen.ToolBar();
+        public Bar Bar = new Bar { Manager = new BarManager() };
+
+        public Host(int orders = 25, string customMenus = null, bool share = false)
+        {
+            DataTable table = Server.Tables.Add("Orders");
+            table.Columns.Add("OrderID", typeof(int)).AutoIncrement = true;
+            table.Columns[0].AutoIncrementSeed = 1;
+            table.PrimaryKey = new[] { table.Columns[0] };
+            table.Columns.Add("Customer", typeof(string));
+            table.Columns.Add("Amount", typeof(decimal));
+            for (int i = 1; i <= orders; i++) table.Rows.Add(null, "客户" + i, i * 10m);
+            DataTable items = Server.Tables.Add("OrderItems");
+            items.Columns.Add("ItemID", typeof(int)).AutoIncrement = true;
+            items.Columns[0].AutoIncrementSeed = 1;
+            items.Columns.Add("OrderID", typeof(int));
+            items.Columns.Add("Product", typeof(string));
+            for (int i = 1; i <= orders; i++) { items.Rows.Add(null, i, "甲"); items.Rows.Add(null, i, "乙"); }
+            Server.AcceptChanges();
+
+            Dsm = new DataSourceManagerImpl(Server, 10);
+            ToolBar.DataSourceID = "Orders";
+            ToolBar.CustomMenus = customMenus;
+            if (share) ToolBar.IsShareToolBar = "是";
+            ToolBar.CreateBarItem(Bar);
+            ToolBar.DataSource = Dsm;
+            Dsm.LoadData();
+        }
+
+        public BindingSource Orders { get { return (BindingSource)Dsm.GetDataSource("Orders"); } }
+
+        public ToolStripItem Item(string name) { return Bar.Items.Find(name, true)[0]; }
+
+        public void Click(string name) { Item(name).PerformClick(); }
+
+        //"当前记录:" 的标签没有名称
+        public string Record { get { return Bar.Items[3].Text; } }
+    }
+}

@@ -527,10 +527,11 @@ namespace MelleFen
                     }
 
                 }
-
-
-                vEventParameter = vFieldsRelation.getSjyParams(info.sjyId);
-                b(this, e);
+                else
+                {
+                    vEventParameter = vFieldsRelation.getSjyParams(info.sjyId);
+                    b(this, e);
+                }
             }
         }
 

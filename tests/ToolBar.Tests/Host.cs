@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Windows.Forms;
 using DataComponent;
@@ -18,7 +19,16 @@ namespace ToolBar.Tests
         public MelleFen.ToolBar ToolBar = new MelleFen.ToolBar();
         public Bar Bar = new Bar { Manager = new BarManager() };
 
-        public Host(int orders = 25, string customMenus = null, bool share = false)
+        //报表、统计、作业关联（zjdy=1）与子表录入（zjdy=0，录入后重查主表）
+        public const string Menus =
+            "<CustomMenus><App>" +
+            "<Report><Menu name=\"mnuReport\" caption=\"报表\"><Item name=\"rptOrder\" caption=\"订单报表\" zyid=\"ZY01\"/></Menu></Report>" +
+            "<Count><Item name=\"cntItems\" caption=\"明细统计\" sjyId=\"OrderItems\"/></Count>" +
+            "<Sum><Item name=\"sumJob\" caption=\"作业关联\" zjdy=\"1\" sjyId=\"OrderItems\"/>" +
+            "<Item name=\"sumEntry\" caption=\"明细录入\" zjdy=\"0\" mxSjy=\"OrderItems\" cqsj=\"1\"/></Sum>" +
+            "</App></CustomMenus>";
+
+        public Host(int orders = 25, bool share = false, Action<MelleFen.ToolBar> setup = null)
         {
             DataTable table = Server.Tables.Add("Orders");
             table.Columns.Add("OrderID", typeof(int)).AutoIncrement = true;
@@ -37,16 +47,31 @@ namespace ToolBar.Tests
 
             Dsm = new DataSourceManagerImpl(Server, 10);
             ToolBar.DataSourceID = "Orders";
-            ToolBar.CustomMenus = customMenus;
+            ToolBar.CustomMenus = Menus;
             if (share) ToolBar.IsShareToolBar = "是";
+            if (setup != null) setup(ToolBar);
             ToolBar.CreateBarItem(Bar);
             ToolBar.DataSource = Dsm;
             Dsm.LoadData();
         }
 
         public BindingSource Orders { get { return (BindingSource)Dsm.GetDataSource("Orders"); } }
+        public BindingSource Items { get { return (BindingSource)Dsm.GetDataSource("OrderItems"); } }
 
-        public ToolStripItem Item(string name) { return Bar.Items.Find(name, true)[0]; }
+        //下拉菜单里的条目也找
+        public ToolStripItem Item(string name) { return Find(Bar.Items, name); }
+
+        private static ToolStripItem Find(ToolStripItemCollection items, string name)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                if (item.Name == name) return item;
+                ToolStripDropDownItem menu = item as ToolStripDropDownItem;
+                ToolStripItem found = menu == null ? null : Find(menu.DropDownItems, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
 
         public void Click(string name) { Item(name).PerformClick(); }
 

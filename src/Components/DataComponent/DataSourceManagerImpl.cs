@@ -111,8 +111,9 @@ namespace DataComponent
         public void Append(string sjyId)
         {
             BindingSource bs = FMetaData[sjyId].DataSource;
-            bs.AddNew();
+            object row = bs.AddNew();
             bs.EndEdit();
+            bs.Position = bs.IndexOf(row);
             OnDataStateChange(sjyId, "INSERT_AFTER");
         }
 

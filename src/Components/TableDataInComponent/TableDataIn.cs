@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using DataComponent;
@@ -54,14 +55,15 @@ namespace TableDataInComponent
                 fields.Add(pair.Substring(0, index));
                 filter += (filter == "" ? "" : " AND ") + pair;
             }
-            BindingSource detail = new BindingSource(table, null);
+            //自己的视图：过滤不影响管理器的数据集
+            BindingSource detail = new BindingSource(new DataView(table), null);
             detail.Filter = filter;
             //新增的行取主表当前行的这些字段值，使其属于主表当前行
-            detail.AddingNew += (sender, e) =>
+            detail.ListChanged += (sender, e) =>
             {
-                DataRowView row = ((DataView)detail.List).AddNew();
-                foreach (string field in fields) row[field] = master[field];
-                e.NewObject = row;
+                if (e.ListChangedType != ListChangedType.ItemAdded) return;
+                DataRowView row = (DataRowView)detail[e.NewIndex];
+                if (row.IsNew) foreach (string field in fields) row[field] = master[field];
             };
             grid.DataSource = detail;
         }

@@ -1,0 +1,37 @@
+using System.Data;
+using System.IO;
+using DataImpExp;
+using Xunit;
+
+namespace ToolBar.Tests
+{
+    public class ExcelTests
+    {
+        [Theory]
+        [InlineData(".xlsx")]
+        [InlineData(".xls")]
+        public void ExportedOrdersImportAsNewRowsThatSaveStores(string extension)
+        {
+            Host host = new Host(setup: t => { t.IsShowExcelImportMenu = "是"; t.showexout = "是"; });
+            Assert.True(host.Item("btnImportExcel").Available);
+            Assert.True(host.Item("btnExportExcel").Available);
+            DataTable orders = (DataTable)host.Orders.DataSource;
+            string file = Path.GetTempFileName() + extension;
+            DataImpExpProvider provider = new DataImpExpProvider();
+
+            provider.ExportFile(orders, file);
+            provider.ImportFile(orders, file);
+            File.Delete(file);
+            Assert.Equal(20, orders.Rows.Count);
+            Assert.Equal(DataRowState.Added, orders.Rows[12].RowState);
+            Assert.Equal(30m, orders.Rows[12]["Amount"]);
+
+            //导入按钮在导入之后把数据集置为修改
+            host.Dsm.SetModify("Orders");
+            host.Click("btnSave");
+            DataTable server = host.Server.Tables["Orders"];
+            Assert.Equal(35, server.Rows.Count);
+            Assert.Equal("客户3", server.Rows.Find(28)["Customer"]);
+        }
+    }
+}

@@ -39,7 +39,8 @@ namespace DevExpress.XtraBars
     /// <summary>工具条：宿主停靠在窗体上的 ToolStrip</summary>
     public class Bar : ToolStrip
     {
-        public Bar() { ItemLinks = new BarItemLinkCollection(Items); }
+        //条目多时折行，全部可见
+        public Bar() { ItemLinks = new BarItemLinkCollection(Items); LayoutStyle = ToolStripLayoutStyle.Flow; }
         public BarManager Manager { get; set; }
         public BarItemLinkCollection ItemLinks { get; private set; }
     }
@@ -86,7 +87,7 @@ namespace DevExpress.XtraBars
     /// <summary>编辑条目：一个文本框，EditValue 即其文字</summary>
     public class BarEditItem : BarItem
     {
-        public BarEditItem() : base(new ToolStripTextBox())
+        public BarEditItem() : base(new ToolStripTextBox { AutoSize = false, Width = 40 })
         {
             StripItem.TextChanged += (sender, e) => { if (EditValueChanged != null) EditValueChanged(this, e); };
         }

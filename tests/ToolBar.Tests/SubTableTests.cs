@@ -41,14 +41,13 @@ namespace ToolBar.Tests
             {
                 Assert.Equal("明细录入", dialog.Text);
                 TableDataIn entry = dialog.Controls.OfType<TableDataIn>().Single();
-                DataGridView grid = entry.Controls.OfType<DataGridView>().Single();
-                BindingSource items = (BindingSource)grid.DataSource;
+                BindingSource items = (BindingSource)entry.Controls.OfType<DataGridView>().Single().DataSource;
+                ToolStripItemCollection buttons = entry.Controls.OfType<ToolStrip>().Single().Items;
                 shown = items.Count;
                 Assert.All(items.Cast<DataRowView>(), row => Assert.Equal(2, row["OrderID"]));
-                DataRowView added = (DataRowView)items.AddNew();
-                added["Product"] = "丙";
-                added.EndEdit();
-                entry.Controls.OfType<Button>().Single().PerformClick();
+                buttons[0].PerformClick();
+                ((DataRowView)items.Current)["Product"] = "丙";
+                buttons[1].PerformClick();
             });
             host.Click("sumEntry");
 

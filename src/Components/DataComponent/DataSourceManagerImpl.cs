@@ -44,7 +44,7 @@ namespace DataComponent
                 foreach (DataColumn column in table.Columns)
                 {
                     //新行用负的临时编号，保存时由服务端分配
-                    if (column.AutoIncrement) { column.AutoIncrementSeed = -1; column.AutoIncrementStep = -1; }
+                    if (column.AutoIncrement) { column.AutoIncrementStep = -1; column.AutoIncrementSeed = -1; }
                 }
                 item.Value.DataSource = new BindingSource(table, null);
                 RefreshData(item.Key);

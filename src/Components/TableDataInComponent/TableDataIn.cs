@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using DataComponent;
@@ -26,16 +25,36 @@ namespace TableDataInComponent
         public string QueryCondition { get; set; }
 
         private DataGridView grid = new DataGridView();
-        private Button btnSave = new Button();
+        private ToolStrip bar = new ToolStrip();
+        private BindingSource detail;
+        private DataRowView master;
+        private List<string> fields = new List<string>();
 
         public TableDataIn()
         {
             grid.Dock = DockStyle.Fill;
-            btnSave.Text = "保存";
-            btnSave.Dock = DockStyle.Bottom;
-            btnSave.Click += (sender, e) => ((DataSourceManagerImpl)DataSource).Save(SelectorModeSjy, true);
+            //Mono 的表格在新行里录入会出错：由"添加"新增行
+            grid.AllowUserToAddRows = false;
+            bar.Dock = DockStyle.Top;
+            bar.Items.Add("添加", null, (sender, e) => AddRow());
+            bar.Items.Add("保存", null, (sender, e) =>
+            {
+                grid.EndEdit();
+                detail.EndEdit();
+                ((DataSourceManagerImpl)DataSource).Save(SelectorModeSjy, true);
+            });
             Controls.Add(grid);
-            Controls.Add(btnSave);
+            Controls.Add(bar);
+        }
+
+        //新增的行取主表当前行的这些字段值，使其属于主表当前行
+        private void AddRow()
+        {
+            DataRowView row = (DataRowView)detail.AddNew();
+            foreach (string field in fields) row[field] = master[field];
+            row.EndEdit();
+            detail.ResetBindings(false);
+            detail.Position = detail.IndexOf(row);
         }
 
         public void Initialize(string param)
@@ -43,9 +62,8 @@ namespace TableDataInComponent
             DataSourceManagerImpl dsm = (DataSourceManagerImpl)DataSource;
             dsm.AllPage(SelectorModeSjy);
             DataTable table = (DataTable)((BindingSource)dsm.GetDataSource(SelectorModeSjy)).DataSource;
-            DataRowView master = (DataRowView)((BindingSource)dsm.GetDataSource(DataSourceID)).Current;
+            master = (DataRowView)((BindingSource)dsm.GetDataSource(DataSourceID)).Current;
             //明细也有的字段组成过滤条件
-            List<string> fields = new List<string>();
             string filter = "";
             string condition = (QueryCondition ?? "").Replace("<FilterStr>", "").Replace("</FilterStr>", "");
             foreach (string pair in condition.Split(';'))
@@ -56,15 +74,8 @@ namespace TableDataInComponent
                 filter += (filter == "" ? "" : " AND ") + pair;
             }
             //自己的视图：过滤不影响管理器的数据集
-            BindingSource detail = new BindingSource(new DataView(table), null);
+            detail = new BindingSource(new DataView(table), null);
             detail.Filter = filter;
-            //新增的行取主表当前行的这些字段值，使其属于主表当前行
-            detail.ListChanged += (sender, e) =>
-            {
-                if (e.ListChangedType != ListChangedType.ItemAdded) return;
-                DataRowView row = (DataRowView)detail[e.NewIndex];
-                if (row.IsNew) foreach (string field in fields) row[field] = master[field];
-            };
             grid.DataSource = detail;
         }
     }

@@ -777,6 +777,7 @@ namespace MelleFen
             {
                 if (isCanRead)
                 {
+                    ShowText.Enabled = true;
                     btnUpdate.Enabled = true;
                     btnFirst.Enabled = true;
                     btnLast.Enabled = true;
@@ -785,6 +786,7 @@ namespace MelleFen
                 }
                 else
                 {
+                    ShowText.Enabled = false;
                     btnUpdate.Enabled = false;
                     btnFirst.Enabled = false;
                     btnLast.Enabled = false;

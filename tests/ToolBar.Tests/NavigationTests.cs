@@ -9,6 +9,7 @@ namespace ToolBar.Tests
         {
             Host host = new Host();
             Assert.Equal("当前记录: 1/10", host.Record);
+            Assert.True(host.Item("ShowText").Enabled);
             host.Click("btnNext");
             Assert.Equal("当前记录: 2/10", host.Record);
             Assert.Equal("2", host.Item("ShowText").Text);

@@ -11,7 +11,7 @@ namespace ToolBarDemo
 {
     public class DemoForm : Form
     {
-        private const string Menus =
+        public const string Menus =
             "<CustomMenus><App>" +
             "<Report><Menu name=\"mnuReport\" caption=\"报表\"><Item name=\"rptOrder\" caption=\"订单报表\" zyid=\"ZY01\"/></Menu></Report>" +
             "<Count><Item name=\"cntItems\" caption=\"明细统计\" sjyId=\"OrderItems\"/></Count>" +
@@ -19,7 +19,7 @@ namespace ToolBarDemo
             "<Item name=\"sumEntry\" caption=\"明细录入\" zjdy=\"0\" mxSjy=\"OrderItems\" cqsj=\"1\"/></Sum>" +
             "</App></CustomMenus>";
 
-        public DataSet Server = new DataSet();
+        public DataSet Server = CreateServer(25);
         public DataSourceManagerImpl Dsm;
         public MelleFen.ToolBar ToolBar = new MelleFen.ToolBar();
         public Bar Bar = new Bar { Manager = new BarManager(), Dock = DockStyle.Top };
@@ -29,26 +29,6 @@ namespace ToolBarDemo
         {
             Text = "ToolBar 示例";
             Size = new Size(1000, 600);
-            //订单与其明细
-            DataTable orders = Server.Tables.Add("Orders");
-            orders.Columns.Add("OrderID", typeof(int)).AutoIncrement = true;
-            orders.Columns[0].AutoIncrementSeed = 1;
-            orders.PrimaryKey = new[] { orders.Columns[0] };
-            orders.Columns.Add("Customer", typeof(string));
-            orders.Columns.Add("Amount", typeof(decimal));
-            DataTable items = Server.Tables.Add("OrderItems");
-            items.Columns.Add("ItemID", typeof(int)).AutoIncrement = true;
-            items.Columns[0].AutoIncrementSeed = 1;
-            items.Columns.Add("OrderID", typeof(int));
-            items.Columns.Add("Product", typeof(string));
-            items.Columns.Add("Quantity", typeof(int));
-            for (int i = 1; i <= 25; i++)
-            {
-                orders.Rows.Add(null, "客户" + i, i * 100m);
-                items.Rows.Add(null, i, "产品A", i);
-                items.Rows.Add(null, i, "产品B", 1);
-            }
-            Server.AcceptChanges();
             Dsm = new DataSourceManagerImpl(Server, 10);
 
             ToolBar.DataSourceID = "Orders";
@@ -72,6 +52,34 @@ namespace ToolBarDemo
             Controls.Add(split);
             Controls.Add(Bar);
             Controls.Add(Status);
+        }
+
+        /// <summary>
+        /// 代替数据服务的 DataSet：订单与其明细
+        /// </summary>
+        public static DataSet CreateServer(int orderCount)
+        {
+            DataSet server = new DataSet();
+            DataTable orders = server.Tables.Add("Orders");
+            orders.Columns.Add("OrderID", typeof(int)).AutoIncrement = true;
+            orders.Columns[0].AutoIncrementSeed = 1;
+            orders.PrimaryKey = new[] { orders.Columns[0] };
+            orders.Columns.Add("Customer", typeof(string));
+            orders.Columns.Add("Amount", typeof(decimal));
+            DataTable items = server.Tables.Add("OrderItems");
+            items.Columns.Add("ItemID", typeof(int)).AutoIncrement = true;
+            items.Columns[0].AutoIncrementSeed = 1;
+            items.Columns.Add("OrderID", typeof(int));
+            items.Columns.Add("Product", typeof(string));
+            items.Columns.Add("Quantity", typeof(int));
+            for (int i = 1; i <= orderCount; i++)
+            {
+                orders.Rows.Add(null, "客户" + i, i * 100m);
+                items.Rows.Add(null, i, "产品A", i);
+                items.Rows.Add(null, i, "产品B", 1);
+            }
+            server.AcceptChanges();
+            return server;
         }
 
         private DataGridView Grid(string sjyId, bool share)

@@ -20,7 +20,7 @@ namespace ToolBar.Tests
             host.Click("cntItems");
             host.Click("sumJob");
             Assert.Equal(new[] {
-                "订单报表:OrderID=2;Customer='客户2';Amount=20;",
+                "订单报表:OrderID=2;Customer='客户2';Amount=200;",
                 "明细统计:OrderID=2;",
                 "作业关联:OrderID=2;" }, raised);
         }
@@ -33,7 +33,7 @@ namespace ToolBar.Tests
             host.ToolBar.BarItemClick += (sender, e) => parameter = host.ToolBar.GetEventParameter();
             ((DataRowView)host.Orders.Current)["Customer"] = "O'Neil";
             host.Click("rptOrder");
-            Assert.Equal("OrderID=1;Customer='O''Neil';Amount=10;", parameter);
+            Assert.Equal("OrderID=1;Customer='O''Neil';Amount=100;", parameter);
         }
     }
 }

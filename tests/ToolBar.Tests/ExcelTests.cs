@@ -24,7 +24,7 @@ namespace ToolBar.Tests
             File.Delete(file);
             Assert.Equal(20, orders.Rows.Count);
             Assert.Equal(DataRowState.Added, orders.Rows[12].RowState);
-            Assert.Equal(30m, orders.Rows[12]["Amount"]);
+            Assert.Equal(300m, orders.Rows[12]["Amount"]);
 
             //导入按钮在导入之后把数据集置为修改
             host.Dsm.SetModify("Orders");

@@ -16,7 +16,7 @@ namespace ToolBar.Tests
             Assert.True(host.Item("btnImportExcel").Available);
             Assert.True(host.Item("btnExportExcel").Available);
             DataTable orders = (DataTable)host.Orders.DataSource;
-            string file = Path.GetTempFileName() + extension;
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
             DataImpExpProvider provider = new DataImpExpProvider();
 
             provider.ExportFile(orders, file);

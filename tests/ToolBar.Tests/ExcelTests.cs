@@ -1,6 +1,7 @@
 using System.Data;
 using System.IO;
 using DataImpExp;
+using NPOI.SS.UserModel;
 using Xunit;
 
 namespace ToolBar.Tests
@@ -20,6 +21,11 @@ namespace ToolBar.Tests
             DataImpExpProvider provider = new DataImpExpProvider();
 
             provider.ExportFile(orders, file);
+            //第三张订单的金额改为公式，导入其值
+            IWorkbook book;
+            using (FileStream stream = File.OpenRead(file)) book = WorkbookFactory.Create(stream);
+            book.GetSheetAt(0).GetRow(3).GetCell(2).SetCellFormula("100*3");
+            using (FileStream stream = File.Create(file)) book.Write(stream);
             provider.ImportFile(orders, file);
             File.Delete(file);
             Assert.Equal(20, orders.Rows.Count);

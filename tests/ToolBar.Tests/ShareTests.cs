@@ -12,6 +12,9 @@ namespace ToolBar.Tests
             host.Click("btnLast");
             Assert.Equal(9, host.Items.Position);
             Assert.Equal(0, host.Orders.Position);
+            host.Item("ShowText").Text = "3";
+            Assert.Equal(2, host.Items.Position);
+            Assert.Equal(0, host.Orders.Position);
 
             host.ToolBar.Invoke("SetDataSourcePurview",
                 "<ParamInfo><DataSourceID>OrderItems</DataSourceID><Purview>NO</Purview></ParamInfo>");

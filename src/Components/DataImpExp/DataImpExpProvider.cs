@@ -75,6 +75,7 @@ namespace DataImpExp
             IWorkbook book;
             using (FileStream stream = File.OpenRead(fileName)) book = WorkbookFactory.Create(stream);
             ISheet sheet = book.GetSheetAt(0);
+            IFormulaEvaluator evaluator = book.GetCreationHelper().CreateFormulaEvaluator();
             IRow header = sheet.GetRow(sheet.FirstRowNum);
             for (int r = sheet.FirstRowNum + 1; r <= sheet.LastRowNum; r++)
             {
@@ -88,7 +89,7 @@ namespace DataImpExp
                     //自增列由表分配
                     if (cell == null || column == null || column.AutoIncrement) continue;
                     object value;
-                    switch (cell.CellType)
+                    switch (evaluator.EvaluateInCell(cell).CellType)
                     {
                         case CellType.Numeric: value = DateUtil.IsCellDateFormatted(cell) ? (object)cell.DateCellValue : cell.NumericCellValue; break;
                         case CellType.Boolean: value = cell.BooleanCellValue; break;

@@ -191,6 +191,7 @@ namespace MelleFen
         public delegate void LoadDataSourceDelegate();
         private void dsm_LoadDataCompleted(object sender, EventArgs e)
         {
+            if (tmd == null) tmd = (TTableMetaData)dsm.GetTableMetaData(DataSourceID);
             if (tmd != null && tmd.DataSource != null)
             {
                 dsm.LoadDataCompleted -= new EventHandler(dsm_LoadDataCompleted);
@@ -350,6 +351,7 @@ namespace MelleFen
             if (FIsShare == "是" && e.DataState.ToUpper() == "DATASOURCECHANGE")
             {
                 _dataSourceID = e.DataSourceName;
+                tmd = (TTableMetaData)dsm.GetTableMetaData(_dataSourceID);
                 initialDatesourceState();
                 setDataSourceEvent();
                 if (FPurviewState.Contains(_dataSourceID))

@@ -541,10 +541,10 @@ namespace MelleFen
         {
             if (purviewInfo == null || purviewInfo == "") return;
             string xmlHeader = "<?xml version=\"1.0\" encoding=\"gb2312\"?>";
-            string sesultXml = xmlHeader + purviewInfo.Trim();
+            string resultXml = xmlHeader + purviewInfo.Trim();
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.LoadXml(sesultXml);
+            doc.LoadXml(resultXml);
             try
             {
                 XmlNode paramInfoNode = doc.SelectSingleNode("ParamInfo");
@@ -571,10 +571,10 @@ namespace MelleFen
         {
             if (purviewInfo == null || purviewInfo == "") return;
             string xmlHeader = "<?xml version=\"1.0\" encoding=\"gb2312\"?>";
-            string sesultXml = xmlHeader + purviewInfo.Trim();
+            string resultXml = xmlHeader + purviewInfo.Trim();
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.LoadXml(sesultXml);
+            doc.LoadXml(resultXml);
             XmlNode paramInfosNode = doc.SelectSingleNode("ParamInfos");
             try
             {
@@ -700,7 +700,7 @@ namespace MelleFen
         }
 
         private DataImpExpProvider vExcelDataExchange = null;
-        private void btnImportExce_ItemClick(object sender, ItemClickEventArgs e)
+        private void btnImportExcel_ItemClick(object sender, ItemClickEventArgs e)
         {
             if (vExcelDataExchange == null) { vExcelDataExchange = new DataImpExpProvider(); }
 
@@ -1039,7 +1039,7 @@ namespace MelleFen
 
             //导入excel
             addNewItem(vBar, btnImportExcel, "btnImportExcel", "导入Excel", true);
-            btnImportExcel.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(btnImportExce_ItemClick);
+            btnImportExcel.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(btnImportExcel_ItemClick);
             btnImportExcel.Glyph = dataInputImageList.Images["btnImportExcel"];
             btnImportExcel.Hint = "导入excel文件";
 
@@ -1081,13 +1081,13 @@ namespace MelleFen
         /// <param name="barItem">按钮</param>
         /// <param name="name">按钮名称</param>
         /// <param name="caption">题头</param>
-        /// <param name="begionGroup">是否分组</param>
-        private void addNewItem(DevExpress.XtraBars.Bar vBar, BarItem barItem, string name, string caption, bool begionGroup)
+        /// <param name="beginGroup">是否分组</param>
+        private void addNewItem(DevExpress.XtraBars.Bar vBar, BarItem barItem, string name, string caption, bool beginGroup)
         {
             barItem.Name = name;
             barItem.Caption = caption;
             barItem.Id = vBar.Manager.GetNewItemId(); //超过9mb的内存造成，gdi句柄不足
-            vBar.ItemLinks.Add(barItem, begionGroup);
+            vBar.ItemLinks.Add(barItem, beginGroup);
 
         }
         public string GetEventParameter()
@@ -1150,56 +1150,56 @@ namespace MelleFen
 
         public string SetPropertyValue(string PropertyName, object PropertyValue)
         {
-            string reult;
+            string result;
             try
             {
                 if (PropertyName.Trim().ToLower() == "custommenus")
                 {
                     this.CustomMenus = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName == "IsShowExcelImportMenu")
                 {
                     FIsShowExcelImportMenu = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName == "IsShowExcelExportMenu")
                 {
                     FIsShowExcelExportMenu = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName.Trim().ToLower() == "showexout")
                 {
                     this.showexout = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName.Trim().ToLower() == "xtid")
                 {
                     this.XTID = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName.Trim().ToLower() == "serverip")
                 {
                     this.ServerIp = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName.Trim().ToLower() == "serverid")
                 {
                     this.ServerId = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
                 else if (PropertyName.Trim().ToLower() == "port")
                 {
                     this.Port = PropertyValue.ToString();
-                    reult = null;
+                    result = null;
                 }
-                else { reult = null; }
+                else { result = null; }
             }
             catch
             {
-                reult = null;
+                result = null;
             }
-            return reult;
+            return result;
         }
 
         private void SetCustomMenus(DevExpress.XtraBars.Bar vbar)

@@ -481,9 +481,9 @@ namespace MelleFen
                                 DataRowView current = (DataRowView)ds.Current;
                                 if (current != null)
                                 {
-                                    List<object> FFieldInfoList = dsm.GetFieldInfoList(_dataSourceID);
+                                    List<object> fieldInfoList = dsm.GetFieldInfoList(_dataSourceID);
 
-                                    foreach (TFieldMetaData fieldMetaData in FFieldInfoList)
+                                    foreach (TFieldMetaData fieldMetaData in fieldInfoList)
                                     {
                                         string FilterStr = current[fieldMetaData.Name].ToString();
                                         if (FilterStr.Length > 50) continue;
@@ -668,7 +668,6 @@ namespace MelleFen
         {
             if (dsm != null && DataSourceID != null && DataSourceID.Trim() != "" && ds != null)
             {
-                int position = ds.Position;
                 dsm.Cancel(DataSourceID);
             }
         }
@@ -1133,19 +1132,18 @@ namespace MelleFen
         public void DataSourceChange(string value)
         {
             if (value == "" || value == null) { return; }
-            string DataSourceID;
+            string dataSourceID;
             try//容错处理
             {
                 int index1 = value.IndexOf('=');
                 int index2 = value.IndexOf(';');
-                DataSourceID = value.Substring(index1 + 1, index2 - index1 - 1);
+                dataSourceID = value.Substring(index1 + 1, index2 - index1 - 1);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string testString = ex.Message;
                 return;
             }
-            if (this._dataSourceID != DataSourceID) { this._dataSourceID = DataSourceID; }
+            if (this._dataSourceID != dataSourceID) { this._dataSourceID = dataSourceID; }
         }
 
         public string SetPropertyValue(string PropertyName, object PropertyValue)
@@ -1326,13 +1324,12 @@ namespace MelleFen
 
         private void CreateCustomMenus(XmlNode rootMenu, string type, DevExpress.XtraBars.Bar menubar)
         {
-            string MenuType = type;
             string RootName = rootMenu.Name;
             XmlNodeList xNodes = rootMenu.ChildNodes;
             foreach (XmlNode node in xNodes)
             {
                 MenuProperty menupro = new MenuProperty();
-                menupro.type = MenuType;
+                menupro.type = type;
                 XmlAttributeCollection attributes = node.Attributes;
                 foreach (XmlAttribute attr in attributes)
                 {
@@ -1396,7 +1393,7 @@ namespace MelleFen
                         subItem.ItemLinks.Add(item);
                     }
                     subItem = item;
-                    CreateCustomMenus(node, MenuType, menubar);
+                    CreateCustomMenus(node, type, menubar);
                 }
             }
         }
